@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component; it has no members.
+/// </summary>
+public class EmotionManager : MonoBehaviour
+{
+}

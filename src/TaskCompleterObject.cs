@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds only a completion flag.
+/// </summary>
+public class TaskCompleterObject:MonoBehaviour{
+	public bool isComplete;
+}
