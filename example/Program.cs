@@ -31,7 +31,7 @@ public static class Program
         EngineHost.Run(1f);
     }
 
-    private static string FindRepositoryRoot()
+    public static string FindRepositoryRoot()
     {
         DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
         while (dir.Parent != null && !Directory.Exists(Path.Combine(dir.FullName, "Fonts"))) dir = dir.Parent;

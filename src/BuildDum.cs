@@ -11,7 +11,7 @@ public class BuildDum : TaskNpc
 		/// <summary>
 		/// Only runs once the dependent task is complete. It places the dam stone, then starts the
 		/// water particles, waterfall and lake animations. Finally it fades the canal water in over
-		/// 12 seconds.
+		/// 12 seconds and completes the task.
 		/// </summary>
 		public override void Do()
 		{		
@@ -35,6 +35,7 @@ public class BuildDum : TaskNpc
 			GameObject canalWater = level9Canal.transform.FindChild ("canal_water_sprite").gameObject;
     		canalWater.active = true;
     		AnimationEffects.GetInstance().FadeChangeSprite(0, 1, 12, canalWater);
+			CompleteTask(this);
 		}
 		
 		private void CreateStoneFix()

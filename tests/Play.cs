@@ -1,0 +1,65 @@
+// Test helpers: each test starts the game afresh in its own install folder, as the example host
+// does, and drives it with the host's own commands.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play
+{
+    /// <summary>
+    /// A fresh engine and a new install folder holding the shipped fonts; prepare may write more
+    /// into it before the Boot scene loads. The game then shows the map.
+    /// </summary>
+    public static string Boot(Action<string> prepare = null)
+    {
+        EngineHost.Reset();
+        EngineHost.LogWriter = line => { };
+        typeof(BriefingManager).GetField("_initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        Init.InitCustomCursor = false;
+        string dir = Directory.CreateTempSubdirectory("game").FullName;
+        string fonts = Path.Combine(Program.FindRepositoryRoot(), "Fonts", "en");
+        Directory.CreateDirectory(Path.Combine(dir, "Fonts", "en"));
+        foreach (string file in Directory.GetFiles(fonts)) File.Copy(file, Path.Combine(dir, "Fonts", "en", Path.GetFileName(file)));
+        if (prepare != null) prepare(dir);
+        Program.Start(dir);
+        return dir;
+    }
+
+    /// <summary>Boots, then opens level1 from the map and closes its briefing.</summary>
+    public static void Level1(Action<string> prepare = null)
+    {
+        Boot(prepare);
+        Do("send MapManager PlaySelectedLevel", "wait 0.2", "send Briefing Close", "wait 1.5");
+        Do("click -250 200", "wait 0.1");
+    }
+
+    public static void Do(params string[] commands)
+    {
+        foreach (string command in commands) Program.Run(command);
+    }
+
+    public static GameObject Find(string name)
+    {
+        return EngineHost.Find(name);
+    }
+
+    public static T Get<T>(string name) where T : Component
+    {
+        return Find(name).GetComponent<T>();
+    }
+
+    public static string Text(string name)
+    {
+        return Get<tk2dTextMesh>(name).text;
+    }
+
+    public static string[] Errors()
+    {
+        return EngineHost.Log.Where(l => l.StartsWith("ERROR")).ToArray();
+    }
+}
