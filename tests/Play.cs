@@ -35,7 +35,30 @@ public static class Play
     {
         Boot(prepare);
         Do("send MapManager PlaySelectedLevel", "wait 0.2", "send Briefing Close", "wait 1.5");
-        Do("click -250 200", "wait 0.1");
+        SkipDialogs();
+    }
+
+    /// <summary>Clicks the NPC, then taps each dialog bubble away until the talk is over.</summary>
+    public static void TalkTo(string npc)
+    {
+        Vector3 at = Find(npc).transform.position;
+        Do(Click(at.x, at.y - 20));
+        SkipDialogs();
+    }
+
+    public static void SkipDialogs()
+    {
+        for (int i = 0; i < 10 && DialogManager.GetInstance().IsStillTalking(); i++)
+        {
+            GameObject bubble = UnityEngine.Object.FindObjectsOfType(typeof(DialogItem)).Cast<DialogItem>().First().gameObject;
+            Do(Click(bubble.transform.position.x, bubble.transform.position.y));
+        }
+        Do("wait 0.1");
+    }
+
+    public static string Click(float x, float y)
+    {
+        return "click " + x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + y.ToString(System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public static void Do(params string[] commands)

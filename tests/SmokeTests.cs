@@ -1,12 +1,17 @@
+using UnityEngine;
 using Xunit;
 
 public class SmokeTests
 {
     [Fact]
-    public void MapShows()
+    public void LevelPlays()
     {
-        Play.Boot();
-        Assert.Equal("Map", UnityEngine.Application.loadedLevelName);
+        Play.Level1();
+        Assert.Equal("level1", Application.loadedLevelName);
+        foreach (string npc in new[] { "Farmer", "Gnome", "Elder" }) Play.TalkTo(npc);
+        Play.Do("wait 4");
+        Play.SkipDialogs();
+        Assert.Null(GameObject.Find("Group1"));
         Assert.Empty(Play.Errors());
     }
 }

@@ -113,8 +113,10 @@ namespace UnityEngine
             get { return _playing && (loop || clip == null || Time.time < _startTime + clip.length); }
         }
 
+        /// <summary>A disabled source, or one on an inactive object, does not play.</summary>
         public void Play()
         {
+            if (!enabled || !gameObject.activeInHierarchy) return;
             _playing = true;
             _startTime = Time.time;
         }

@@ -125,7 +125,7 @@ namespace UnityEngine
             List<GameObject> tree = go.transform.SelfAndDescendants().Select(t => t.gameObject).ToList();
             List<bool> before = tree.Select(g => g.activeInHierarchy).ToList();
             foreach (GameObject g in tree.Where(chosen)) g.activeSelf = value;
-            if (!go.inScene) return;
+            if (!go.inScene || _holdWake > 0) return;
             for (int i = 0; i < tree.Count; i++)
             {
                 if (before[i] == tree[i].activeInHierarchy) continue;
