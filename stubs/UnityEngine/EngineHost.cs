@@ -309,6 +309,11 @@ namespace UnityEngine
         /// <summary>Inside a frame the load waits for the frame's end, as in Unity; outside it runs at once.</summary>
         internal static void LoadLevel(string name)
         {
+            if (Array.IndexOf(Scenes, name) < 0)
+            {
+                Write("ERROR", "Level '" + name + "' is not in the scene list");
+                return;
+            }
             if (_inFrame)
             {
                 _pendingLevel = name;

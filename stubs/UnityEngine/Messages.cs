@@ -32,8 +32,11 @@ namespace UnityEngine
             MethodInfo method = Find(target.GetType(), name);
             if (method == null) return false;
             ParameterInfo[] parameters = method.GetParameters();
-            object[] args = parameters.Length == 0 ? null : new[] { Convert(arg, parameters[0].ParameterType) };
-            Guard(() => { method.Invoke(target, args); return true; });
+            Guard(() =>
+            {
+                method.Invoke(target, parameters.Length == 0 ? null : new[] { Convert(arg, parameters[0].ParameterType) });
+                return true;
+            });
             return true;
         }
 
