@@ -3,6 +3,5 @@
 /// </summary>
 public class LevelInfo
 {
-    public string Name;
     public float BestTime = -1f;
 }

@@ -56,7 +56,7 @@ public class ProfileSystem
             return null;
         }
 
-        return new LevelInfo { Name = levelName, BestTime = PlayerPrefs.GetFloat(key, -1f) };
+        return new LevelInfo { BestTime = PlayerPrefs.GetFloat(key, -1f) };
     }
 
     /// <summary>

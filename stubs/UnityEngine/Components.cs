@@ -154,8 +154,6 @@ namespace UnityEngine
             _startTime = Time.time;
             return true;
         }
-
-        public bool IsPlaying(string name) { return isPlaying && _clip == name; }
     }
 
     public class ParticleEmitter : Component
@@ -213,13 +211,13 @@ namespace UnityEngine
     public class WWW
     {
         public readonly byte[] bytes;
-        public readonly string error;
 
+        /// <summary>A file that cannot be read leaves no bytes.</summary>
         public WWW(string url)
         {
             string path = url.StartsWith("file://") ? url.Substring(7) : url;
             try { bytes = File.ReadAllBytes(path); }
-            catch (IOException e) { error = e.Message; }
+            catch (IOException) { }
         }
 
         /// <summary>Takes the width and height from a PNG header; anything else leaves the texture as it was.</summary>

@@ -109,7 +109,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Max(float a, float b) { return a > b ? a : b; }
-        public static float Min(float a, float b) { return a < b ? a : b; }
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Clamp01(float v) { return v < 0 ? 0 : v > 1 ? 1 : v; }
         public static float Lerp(float from, float to, float t) { return from + (to - from) * Clamp01(t); }

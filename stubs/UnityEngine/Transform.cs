@@ -34,8 +34,6 @@ namespace UnityEngine
 
         public Transform root { get { return _parent == null ? this : _parent.root; } }
 
-        public int childCount { get { return children.Count; } }
-
         private Vector3 ParentScale { get { return _parent == null ? Vector3.one : _parent.lossyScale; } }
 
         public Vector3 lossyScale { get { return Vector3.Scale(ParentScale, localScale); } }
@@ -57,11 +55,6 @@ namespace UnityEngine
         public Transform FindChild(string name)
         {
             return children.FirstOrDefault(c => c.gameObject.name == name);
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         public IEnumerator GetEnumerator()
