@@ -74,22 +74,16 @@ public static class Program
                 EngineHost.Frame(FrameTime);
                 break;
             case "move":
-                EngineHost.SetPointer(Number(a[0]), Number(a[1]), false);
-                EngineHost.Frame(FrameTime);
+                Pointer(a[0], a[1], false);
                 break;
             case "click":
-                EngineHost.SetPointer(Number(a[0]), Number(a[1]), true);
-                EngineHost.Frame(FrameTime);
-                EngineHost.SetPointer(Number(a[0]), Number(a[1]), false);
-                EngineHost.Frame(FrameTime);
+                Pointer(a[0], a[1], true);
+                Pointer(a[0], a[1], false);
                 break;
             case "drag":
-                EngineHost.SetPointer(Number(a[0]), Number(a[1]), true);
-                EngineHost.Frame(FrameTime);
-                EngineHost.SetPointer(Number(a[2]), Number(a[3]), true);
-                EngineHost.Frame(FrameTime);
-                EngineHost.SetPointer(Number(a[2]), Number(a[3]), false);
-                EngineHost.Frame(FrameTime);
+                Pointer(a[0], a[1], true);
+                Pointer(a[2], a[3], true);
+                Pointer(a[2], a[3], false);
                 break;
             case "send":
                 Send(a[0], a[1], a.Length > 2 ? string.Join(" ", a.Skip(2)) : null);
@@ -105,6 +99,13 @@ public static class Program
                 break;
         }
         return true;
+    }
+
+    /// <summary>Puts the pointer at a point with the button up or down, and runs a frame.</summary>
+    private static void Pointer(string x, string y, bool pressed)
+    {
+        EngineHost.SetPointer(Number(x), Number(y), pressed);
+        EngineHost.Frame(FrameTime);
     }
 
     private static void Send(string name, string message, string arg)

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's Component, Behaviour and MonoBehaviour: what a script sees of its
 // object, the enabled switch and coroutines.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -19,19 +18,13 @@ namespace UnityEngine
 
         public Renderer renderer { get { return gameObject.renderer; } }
         public AudioSource audio { get { return gameObject.audio; } }
-        public Animation animation { get { return gameObject.animation; } }
-        public Collider collider { get { return gameObject.collider; } }
 
         public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return gameObject.GetComponent(type); }
         public T GetComponentInChildren<T>() where T : Component { return gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }
-        public T[] GetComponents<T>() where T : Component { return gameObject.GetComponents<T>(); }
 
         public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
     }
 
     public class Behaviour : Component

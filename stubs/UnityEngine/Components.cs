@@ -62,7 +62,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public static class Physics
@@ -103,14 +102,13 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool loop;
         private bool _playing;
         private float _startTime;
 
-        /// <summary>Stays true until Stop, or until a clip that does not loop has run its length.</summary>
+        /// <summary>Stays true until Stop, or until the clip has run its length.</summary>
         public bool isPlaying
         {
-            get { return _playing && (loop || clip == null || Time.time < _startTime + clip.length); }
+            get { return _playing && (clip == null || Time.time < _startTime + clip.length); }
         }
 
         /// <summary>A disabled source, or one on an inactive object, does not play.</summary>

@@ -56,8 +56,6 @@ namespace UnityEngine
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public Animation animation { get { return GetComponent<Animation>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
 
         public T AddComponent<T>() where T : Component
         {

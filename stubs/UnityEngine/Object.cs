@@ -48,11 +48,6 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
-        public override string ToString()
-        {
-            return name + " (" + GetType().Name + ")";
-        }
-
         public static void Destroy(Object obj)
         {
             Destroy(obj, 0f);

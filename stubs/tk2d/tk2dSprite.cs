@@ -7,7 +7,7 @@ using UnityEngine;
 [RequireComponent(typeof(MeshRenderer))]
 public class tk2dSprite : MonoBehaviour, IMeshBuilder
 {
-    public const float SpriteSize = 100f;
+    private const float SpriteSize = 100f;
     private static readonly List<string> Names = new List<string>();
 
     public int spriteId;

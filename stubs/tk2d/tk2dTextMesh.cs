@@ -1,7 +1,6 @@
 // Stand-in for the 2D Toolkit's text mesh: its text (cut at maxChars), scale and colour, its size
 // measured with the linked font's glyph advances and line height (else a fixed size a character),
 // and line breaking to a width. Commit and Init rebuild the mesh, here only its size.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -9,8 +8,8 @@ using UnityEngine;
 [RequireComponent(typeof(MeshRenderer))]
 public class tk2dTextMesh : MonoBehaviour, IMeshBuilder
 {
-    public const float FixedCharWidth = 16f;
-    public const float FixedLineHeight = 32f;
+    private const float FixedCharWidth = 16f;
+    private const float FixedLineHeight = 32f;
 
     public tk2dFontData font;
     public string text = string.Empty;
