@@ -120,12 +120,19 @@ public static class Program
         EngineHost.Frame(FrameTime);
     }
 
-    private static void Show(string name)
+    /// <summary>Shows an object found by a path A/B/C, as GameObject.Find does: A by name, then each a child of the one before.</summary>
+    private static void Show(string path)
     {
-        GameObject go = EngineHost.Find(name);
+        string[] names = path.Split('/');
+        GameObject go = EngineHost.Find(names[0]);
+        for (int i = 1; i < names.Length && go != null; i++)
+        {
+            Transform child = go.transform.FindChild(names[i]);
+            go = child == null ? null : child.gameObject;
+        }
         if (go == null)
         {
-            Console.WriteLine("No object " + name);
+            Console.WriteLine("No object " + path);
             return;
         }
         string text = go.name + " active=" + go.activeInHierarchy + " position=" + go.transform.position + " scale=" + go.transform.localScale;

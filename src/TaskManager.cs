@@ -3,7 +3,8 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// The level's goals and clock. Its children are the goal groups, played in name order. The clock
+/// The level's goals and clock. Its children are the goal groups, played in name order: only the
+/// current group is active, and the next one is switched on when it is done. The clock
 /// runs from the briefing's close until the last group is done, and stops while a dialog shows.
 /// </summary>
 public class TaskManager : MonoBehaviour
@@ -30,11 +31,16 @@ public class TaskManager : MonoBehaviour
     {
         _taskGroups = new List<TaskGroup>(GetComponentsInChildren<TaskGroup>());
         _taskGroups.Sort(TaskGroup.SortByGameObjectName);
+        for (int i = 1; i < _taskGroups.Count; i++)
+        {
+            _taskGroups[i].gameObject.SetActive(false);
+        }
         BriefingManager.GetInstance().MakeBriefingsActive(true);
     }
 
     /// <summary>
-    /// While the clock runs, a completed current group is closed; with none left the level ends.
+    /// While the clock runs, a completed current group is closed and the next one shown; with none
+    /// left the level ends.
     /// </summary>
     void Update()
     {
@@ -51,6 +57,10 @@ public class TaskManager : MonoBehaviour
             _taskGroups.Remove(group);
             group.OnTaskComplete();
             group = GetCurrentTaskGroup();
+            if (group != null)
+            {
+                group.gameObject.SetActive(true);
+            }
         }
 
         if (group == null)

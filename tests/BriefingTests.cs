@@ -16,16 +16,9 @@ public class BriefingTests
         return TaskManager.GetInstance().GetLevelTime();
     }
 
-    /// <summary>Plays level1's four goal groups; dawdle adds seconds after each group.</summary>
     private static void FinishLevel1(int dawdle)
     {
-        string[][] groups = { new[] { "Farmer", "Gnome", "Elder" }, new[] { "Farmer", "Monk", "Ogr" }, new[] { "Stonemanson", "Seamaid", "Gnome" }, new[] { "BanditRingleader" } };
-        foreach (string[] group in groups)
-        {
-            foreach (string npc in group) Play.TalkTo(npc);
-            Play.Do("wait " + (4 + dawdle));
-            Play.SkipDialogs();
-        }
+        Play.Groups(4, dawdle);
         Play.Do("wait 8");
     }
 

@@ -39,7 +39,7 @@ public class GoalTests
         Assert.Empty(Play.Errors());
     }
 
-    /// <summary>Goal texts sit at y -390: three at -440, centred and right-aligned at 460 (shrunk to 280); one centred.</summary>
+    /// <summary>Goal texts sit at y -390: three at -440, centred and right-aligned at 460 (shrunk to 280); one centred. Later groups stay off, each laid out when its turn comes.</summary>
     [Fact]
     public void GoalTextsAreLaidOut()
     {
@@ -50,6 +50,8 @@ public class GoalTests
         Assert.Equal(280, Width(third), 3);
         Assert.Equal(180, third.position.x, 3);
         Assert.Equal(-390, third.position.y);
+        foreach (string later in new[] { "Group2", "Group3", "Group4" }) Assert.False(Play.Find(later).activeInHierarchy, later);
+        Play.Groups(3, 0);
         Transform alone = Goal("Group4", "Goal1");
         Assert.Equal(new Vector3(-Width(alone) / 2, -390, -60), alone.position);
     }

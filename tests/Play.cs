@@ -46,6 +46,18 @@ public static class Play
         SkipDialogs();
     }
 
+    /// <summary>Plays the first count of level1's four goal groups; dawdle adds seconds after each group.</summary>
+    public static void Groups(int count, int dawdle)
+    {
+        string[][] groups = { new[] { "Farmer", "Gnome", "Elder" }, new[] { "Farmer", "Monk", "Ogr" }, new[] { "Stonemanson", "Seamaid", "Gnome" }, new[] { "BanditRingleader" } };
+        foreach (string[] group in groups.Take(count))
+        {
+            foreach (string npc in group) TalkTo(npc);
+            Do("wait " + (4 + dawdle));
+            SkipDialogs();
+        }
+    }
+
     public static void SkipDialogs()
     {
         for (int i = 0; i < 10 && DialogManager.GetInstance().IsStillTalking(); i++)

@@ -9,7 +9,7 @@ public class QuestTests
 
     private static T Goal<T>() where T : TaskNpc
     {
-        return (T)Object.FindObjectOfType(typeof(T));
+        return Play.Find("TaskManager").GetComponentsInChildren<T>(true).First();
     }
 
     private static bool Holds(string wayPoint, string npc)
