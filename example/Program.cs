@@ -120,7 +120,7 @@ public static class Program
         EngineHost.Frame(FrameTime);
     }
 
-    /// <summary>Shows an object found by a path A/B/C, as GameObject.Find does: A by name, then each a child of the one before.</summary>
+    /// <summary>Shows an object found by a path A/B/C, as GameObject.Find reads one: A by name (inactive too), then each a child of the one before.</summary>
     private static void Show(string path)
     {
         string[] names = path.Split('/');
