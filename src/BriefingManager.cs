@@ -33,10 +33,9 @@ public class BriefingManager : MonoBehaviour
     private tk2dSprite _bgWin;
 
     /// <summary>
-    /// Static, so it stays true across scene loads while the cached objects from the old scene are
-    /// gone.
+    /// Belongs to this manager, like the objects it caches, so a new manager looks them up again.
     /// </summary>
-    private static volatile bool _initialized = false;
+    private bool _initialized = false;
 
     private string _titleKey;
 

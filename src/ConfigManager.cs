@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -131,16 +132,22 @@ public class ConfigManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Order matters: the file must be opened before it is parsed, and the stream is only disposed
-	/// after parsing has read it to the end.
+	/// Order matters: the file must be opened before it is parsed, and the stream is disposed after
+	/// parsing, also when parsing throws.
 	/// </summary>
 	private void Awake()
 	{
 		DontDestroyOnLoad(gameObject);
 		instance = this;
 		ReadConfigFile();
-		ReadConfig();
-		DisposeFiles();
+		try
+		{
+			ReadConfig();
+		}
+		finally
+		{
+			DisposeFiles();
+		}
 	}
 
 	private void Start()
@@ -287,10 +294,9 @@ public class ConfigManager : MonoBehaviour {
 		//настройки для оставшегося времени
 		if (tokens[2].Equals(TimeKey) && tokens.Length > 3)
 		{
-			// Uses the current culture, so in a locale with a decimal comma "1.5" does not parse
-			// as 1.5.
-			if (tokens[3].Equals(TimeGoldKey)) config.GoldTime = float.Parse(value);
-			if (tokens[3].Equals(TimeSilverKey)) config.SilverTime = float.Parse(value);
+			// A dot is the decimal separator whatever the system's locale.
+			if (tokens[3].Equals(TimeGoldKey)) config.GoldTime = float.Parse(value, CultureInfo.InvariantCulture);
+			if (tokens[3].Equals(TimeSilverKey)) config.SilverTime = float.Parse(value, CultureInfo.InvariantCulture);
 			return;
 		}
 	}
@@ -311,7 +317,7 @@ public class ConfigManager : MonoBehaviour {
 			{
 				// The key is not trimmed here, unlike the string branch below, so a trailing space
 				// stays part of the key.
-				_game.Parameters.Add(key, new Vector3(float.Parse(tokens[0]), float.Parse(tokens[1]), float.Parse(tokens[2])));
+				_game.Parameters.Add(key, new Vector3(float.Parse(tokens[0], CultureInfo.InvariantCulture), float.Parse(tokens[1], CultureInfo.InvariantCulture), float.Parse(tokens[2], CultureInfo.InvariantCulture)));
 			}
 			return;
 		}
@@ -373,7 +379,7 @@ public class ConfigManager : MonoBehaviour {
 	{
 		var gameParam = GetGameParam(key);
 		// Returns -1 when the key is absent. A stored Vector3 makes the cast throw.
-		return gameParam != null ? float.Parse((string)gameParam) : -1;
+		return gameParam != null ? float.Parse((string)gameParam, CultureInfo.InvariantCulture) : -1;
 	}
 
 	/// <summary>
@@ -386,7 +392,7 @@ public class ConfigManager : MonoBehaviour {
 	public float GetFloatGameParam(string key, float def)
 	{
 		var gameParam = GetGameParam(key);
-		return gameParam != null ? float.Parse((string)gameParam) : def;
+		return gameParam != null ? float.Parse((string)gameParam, CultureInfo.InvariantCulture) : def;
 	}
 
 	/// <summary>

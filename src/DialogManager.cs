@@ -104,7 +104,7 @@ public class DialogManager : MonoBehaviour
         {
             return;
         }
-        npc = target.GetComponent<BaseNpc>();
+        BaseNpc npc = target.GetComponent<BaseNpc>();
         if (npc == null)
         {
             return;
@@ -128,11 +128,12 @@ public class DialogManager : MonoBehaviour
         if (IsTalking)
         {
             //Если диалоговое окно уже открыто, то добавляем в очередь на другой персонаж
-            _dialogItems.Enqueue(new DialogContainer(CreateDialogQueue(heroSprite, heroTexts, npcSprite, npcTexts, task.isNpcTalkFirst), CreateDialogItem()));
+            _dialogItems.Enqueue(new DialogContainer(CreateDialogQueue(heroSprite, heroTexts, npcSprite, npcTexts, task.isNpcTalkFirst), CreateDialogItem()) { npc = npc });
             return;
         }
      
         //иначе создаем и запускаем диалоги
+        this.npc = npc;
         textQueue = CreateDialogQueue(heroSprite, heroTexts, npcSprite, npcTexts, task.isNpcTalkFirst);
         _dialogItem = CreateDialogItem();
         IsTalking = true;
@@ -326,6 +327,7 @@ public class DialogManager : MonoBehaviour
             DialogContainer dict = (DialogContainer)_dialogItems.Dequeue();
             textQueue = dict.textQueue;
             _dialogItem = dict.dialogItem;
+            npc = dict.npc;
             IsTalking = true;
             Talk();
         }
@@ -346,6 +348,7 @@ public class DialogManager : MonoBehaviour
     {
         public Queue textQueue;
         public GameObject dialogItem;
+        public BaseNpc npc;
         public DialogContainer(Queue textQueue, GameObject dialogItem)
         {
             this.textQueue = textQueue;

@@ -112,6 +112,7 @@ public class FontLinker : MonoBehaviour {
 	public void LinkCommit(tk2dFont gen, string path) {
 		if (gen.material == null) {
 			gen.material = new Material(GetShader(gen.gradientTexture != null));
+			gen.material.mainTexture = new Texture2D(1, 1);
 		}
 		if (gen.data == null) {
 			Logger.Log("Font data is null for " + path);
@@ -310,6 +311,7 @@ public class FontLinker : MonoBehaviour {
         float invOrthoSize = 2.0f * source.targetOrthoSize / source.targetHeight;
         //Grab source texture
 		var texture = new WWW("file://" + _path + fontInfo.MapFileName);
+		while (!texture.isDone) { }
 		// Loads into the existing main texture, so the material must already have a Texture2D.
 		texture.LoadImageIntoTexture((Texture2D)source.material.mainTexture);
 		source.texture = source.material.mainTexture;

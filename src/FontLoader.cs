@@ -46,8 +46,14 @@ public class FontLoader {
 		isRead = true;
 		
 		OpenLocale();
-		ReadLocate();
-		DisposeFiles();
+		try
+		{
+			ReadLocate();
+		}
+		finally
+		{
+			DisposeFiles();
+		}
 		
 		SetLinkFonts();
 		isFinish = true;

@@ -32,6 +32,7 @@ public class MarkerHint : MonoBehaviour
             }
             else
             {
+                medal = MedalType.NONE;
                 Logger.LogError("Exception in MarkerHint.Start[40]: Config manager is missing! Medal type do not set!");
             }
         }

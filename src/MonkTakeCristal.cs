@@ -18,9 +18,6 @@ public class MonkTakeCristal : TaskNpc
 			
 		}
 		
-		// Resources are taken before the Monk lookup. If the Monk is missing, they are spent and
-		// the task stays incomplete.
-		MainBuilding.GetInstance().GetResources(require.needResourceTypeAndAmount);
 		monk = GameObject.Find ("Monk");
 		
 		
@@ -28,6 +25,7 @@ public class MonkTakeCristal : TaskNpc
 			Logger.Log("Monk is not found");
 			return;
 		}
+		MainBuilding.GetInstance().GetResources(require.needResourceTypeAndAmount);
 		  
 		WayPoint mineWaypoint = PathManager.GetInstance().FindGameObjectWayPoint(monk);
 		// A Monk that is not on a waypoint still lets the task complete.

@@ -22,7 +22,10 @@ public class BriefingTests
         Play.Do("wait 8");
     }
 
-    /// <summary>The briefing shows level1's title, text and first goals; Close starts the clock, controls follow after 1.3 s.</summary>
+    /// <summary>
+    /// The briefing shows level1's title, text and first goals; Close starts the clock, controls follow after 1.3 s.
+    /// A second game's new manager shows its briefing too.
+    /// </summary>
     [Fact]
     public void BriefingShowsLevelAndCloseStartsIt()
     {
@@ -42,6 +45,10 @@ public class BriefingTests
         Assert.True(PauseManager.GetInstance().enabled);
         Assert.True(SelectionManager.GetInstance().PauseControl);
         Assert.Empty(Play.Errors());
+
+        Play.Boot();
+        Play.Do("send MapManager PlaySelectedLevel", "wait 0.2");
+        Assert.Equal("Level 1", Child("Briefing", "title"));
     }
 
     /// <summary>

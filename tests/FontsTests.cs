@@ -25,7 +25,7 @@ public class FontsTests
         Assert.Equal(new Vector3(12 * wood.text.Length, 28, 0), wood.meshSize);
     }
 
-    /// <summary>Linking a font re-measures the text meshes already made with it.</summary>
+    /// <summary>Linking a font, one without a material too, re-measures the text meshes already made with it.</summary>
     [Fact]
     public void LinkingRemeasuresTextMeshes()
     {
@@ -35,6 +35,7 @@ public class FontsTests
         mesh.text = "abc";
         mesh.Commit();
         Assert.Equal(new Vector3(60, 40, 0), mesh.meshSize);
+        FontLinker.GetInstance().LinkCasanova32.material = null;
         FontLinker.GetInstance().SetLink(Path.Combine(dir, "Fonts", "en", "placeholder_xml.fnt"), 2);
         Assert.Equal(new Vector3(36, 28, 0), mesh.meshSize);
     }

@@ -3,7 +3,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -19,7 +18,6 @@ public static class Play
     {
         EngineHost.Reset();
         EngineHost.LogWriter = line => { };
-        typeof(BriefingManager).GetField("_initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         Init.InitCustomCursor = false;
         string dir = Directory.CreateTempSubdirectory("game").FullName;
         string fonts = Path.Combine(Program.FindRepositoryRoot(), "Fonts", "en");

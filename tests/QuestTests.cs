@@ -69,7 +69,7 @@ public class QuestTests
         Assert.Empty(Play.Errors());
     }
 
-    /// <summary>Without the Monk his quest spends the money but stays open; the Ogr off his way point still completes.</summary>
+    /// <summary>Without the Monk his quest stays open and keeps the money; the Ogr off his way point still completes.</summary>
     [Fact]
     public void MonkAbsentAndOgrOffWayPoint()
     {
@@ -82,7 +82,7 @@ public class QuestTests
         monk.Do();
         ogr.Do();
         Assert.False(monk.IsCompleted());
-        Assert.Equal(10, Store.GetCount(R.MONEY));
+        Assert.Equal(20, Store.GetCount(R.MONEY));
         Assert.True(ogr.IsCompleted());
         Assert.Empty(Play.Errors());
     }

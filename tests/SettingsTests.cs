@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -53,6 +54,28 @@ public class SettingsTests
         Assert.Equal(0f, c.GetLevel("level3").GoldTime);
         Assert.Equal(new Dictionary<R, int> { { R.WOOD, 1 }, { R.STONE, 2 } }, c.GetActionConfig("actions.x"));
         Assert.Null(c.GetActionConfig("actions.y"));
+    }
+
+    /// <summary>Decimals take a dot in a locale with a decimal comma too.</summary>
+    [Fact]
+    public void DecimalDotWhateverTheLocale()
+    {
+        CultureInfo system = CultureInfo.CurrentCulture;
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            ConfigManager c = Boot("game.delay=1.5\ngame.scale.v=0.5,2,3\nlevel.2.time.gold=60.5\n");
+            Assert.Equal(1.5f, c.GetFloatGameParam("game.delay"));
+            Assert.Equal(new Vector3(0.5f, 2, 3), c.GetVector3GameParam("game.scale.v"));
+            Assert.Equal(60.5f, c.GetLevel("level2").GoldTime);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = system;
+        }
     }
 
     /// <summary>A duplicate or bad entry throws in Awake: logged, the rest of the file unread.</summary>

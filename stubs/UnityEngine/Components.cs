@@ -218,6 +218,9 @@ namespace UnityEngine
             catch (IOException) { }
         }
 
+        /// <summary>The file is read in the constructor.</summary>
+        public bool isDone { get { return true; } }
+
         /// <summary>Takes the width and height from a PNG header; anything else leaves the texture as it was.</summary>
         public void LoadImageIntoTexture(Texture2D tex)
         {
