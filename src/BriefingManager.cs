@@ -287,10 +287,9 @@ public class BriefingManager : MonoBehaviour
         _taskText.SetLines(392.4946f, false);
 
         float sizeX, sizeY;
-        // Output order is swapped: sizeX receives the height and sizeY the width.
-        _taskText.CalcSize(out sizeY, out sizeX);
+        _taskText.CalcSize(out sizeX, out sizeY);
 		var startSpriteSizeY = 145f;
-		var needSpriteSizeY = sizeX + 40f;
+		var needSpriteSizeY = sizeY + 40f;
 
 		// 145 is the panel's text height at its starting scale; e.g. text 200 tall gives 340,
 		// scale 340/145 about 2.34.
@@ -305,7 +304,7 @@ public class BriefingManager : MonoBehaviour
 			vScale.y = (300 + needSpriteSizeY - startSpriteSizeY) / 410;
 			_bgWin.scale = vScale;
 
-			vButton.y = _taskText.transform.localPosition.y - sizeX - 240;
+			vButton.y = _taskText.transform.localPosition.y - sizeY - 240;
 		}
 
 		_briefing.transform.FindChild("Button").localPosition = vButton;

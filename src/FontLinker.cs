@@ -301,10 +301,9 @@ public class FontLinker : MonoBehaviour {
             return false;
         }
 
-        // Despite the "inv" names, these hold the sizes themselves, and the code divides by them.
-        float invTextureWidth = fontInfo.scaleW;
-        float invTextureHeight = fontInfo.scaleH;
-        float invLineHeight = fontInfo.lineHeight;
+        float textureWidth = fontInfo.scaleW;
+        float textureHeight = fontInfo.scaleH;
+        float lineHeight = fontInfo.lineHeight;
 
         // Converts pixels to world units. For example, targetOrthoSize 1 with targetHeight 640
         // gives 2/640, so a 32 px line is 0.1 units.
@@ -317,7 +316,7 @@ public class FontLinker : MonoBehaviour {
 		source.texture = source.material.mainTexture;
 
         //First we must properly set the line height for this font on the fontdata
-        bmFont.lineHeight = invLineHeight * invOrthoSize;
+        bmFont.lineHeight = lineHeight * invOrthoSize;
 
         //Now we need to create the dictionary of chars
         //Figure out how much space we really need by accessing the value.id of the last entry
@@ -349,7 +348,7 @@ public class FontLinker : MonoBehaviour {
             float offsetX = tmpXOffset*invOrthoSize;
             // Turns BMFont's top-down y offset into an upward offset measured from the line
             // height.
-            float offsetY = (invLineHeight - tmpyOffset)*invOrthoSize;
+            float offsetY = (lineHeight - tmpyOffset)*invOrthoSize;
 
             charInfo.p0 = new Vector3(offsetX, offsetY, 0);
             charInfo.p1 = new Vector3(offsetX + tmpWidth*invOrthoSize, offsetY - tmpHeight*invOrthoSize, 0);
@@ -357,11 +356,11 @@ public class FontLinker : MonoBehaviour {
             // With flipTextureY the v axis runs down the texture; otherwise v is measured from the
             // top, 1 - y/height.
             if (source.flipTextureY) {
-                charInfo.uv0 = new Vector2(tmpX/invTextureWidth, tmpY/invTextureHeight);
-                charInfo.uv1 = new Vector2(charInfo.uv0.x + tmpWidth/invTextureWidth, charInfo.uv0.y + tmpHeight/invTextureHeight);
+                charInfo.uv0 = new Vector2(tmpX/textureWidth, tmpY/textureHeight);
+                charInfo.uv1 = new Vector2(charInfo.uv0.x + tmpWidth/textureWidth, charInfo.uv0.y + tmpHeight/textureHeight);
             } else {
-                charInfo.uv0 = new Vector2(tmpX/invTextureWidth, 1.0f - tmpY/invTextureHeight);
-                charInfo.uv1 = new Vector2(charInfo.uv0.x + tmpWidth/invTextureWidth, charInfo.uv0.y - tmpHeight/invTextureHeight);
+                charInfo.uv0 = new Vector2(tmpX/textureWidth, 1.0f - tmpY/textureHeight);
+                charInfo.uv1 = new Vector2(charInfo.uv0.x + tmpWidth/textureWidth, charInfo.uv0.y - tmpHeight/textureHeight);
             }
 
             charInfo.advance = tmpXAdvance*invOrthoSize;
