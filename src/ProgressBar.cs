@@ -109,7 +109,7 @@ public class ProgressBar : MonoBehaviour {
 		pos.z = go.transform.position.z;
 		transform.localPosition = pos;
 
-		Util.SetGlobalZLayer(gameObject, -70);
+		Util.SetGlobalZLayer(gameObject, Init.ProgressBarZLayer);
 	}
 
 	tk2dSprite GetProgressBar() {

@@ -73,8 +73,7 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            Object copy = Prefab.Instantiate(original, t => { t.position = position; t.rotation = rotation; });
-            return copy;
+            return Prefab.Instantiate(original, t => { t.position = position; t.rotation = rotation; });
         }
 
         public static Object FindObjectOfType(Type type)
