@@ -66,7 +66,7 @@ namespace UnityEngine
         {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
+                if (GetComponent(req.requiredComponent) == null) AddComponent(req.requiredComponent);
             }
             Component c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
